@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ConductorFace : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

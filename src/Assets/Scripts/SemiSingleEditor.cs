@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class SemiSingleEditor : MonoBehaviour
+{
+    public int m_row;                                                   // Row position in the grid
+    public int m_col;                                                   // Column position in the grid
+
+    // Gives the Insulator its position on the board as per its row and column values
+    public void SetPosition()
+    {
+        EditorTool s_editorScript = GameObject.Find("EditorTool").GetComponent<EditorTool>();
+        transform.position = s_editorScript.GetPosFromRowCol(m_row, m_col);
+    }
+
+	// Use this for initialization
+	void Start ()
+    {
+
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SpinEntrySoundPlayer : MonoBehaviour {
+
+	public void PlaySpinWheelEntry()
+	{
+		AudioManagerMenu.Instance.PlaySpinwheelEntry();
+	}
+}

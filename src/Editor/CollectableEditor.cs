@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CollectableEditor : MonoBehaviour {
+
+    public int m_row;
+    public int m_col;
+
+    public int m_color;
+    public int m_points;
+
+    public void SetPosition() {
+        var editorTool = GameObject.Find("EditorTool").GetComponent<EditorTool>();
+        transform.position = editorTool.GetPosFromRowCol(m_row, m_col);
+    }
+
+    void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
