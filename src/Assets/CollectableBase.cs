@@ -54,3 +54,8 @@ public class CollectableBase
 
     }
 }
+
+public enum CollectableType
+{
+    COLLECTABLE_COLORED
+}

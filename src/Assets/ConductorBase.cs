@@ -99,3 +99,11 @@ public class ConductorBase
         m_GameScript.m_listConductors.Remove(this);
     }
 }
+
+public enum ConductorType
+{
+    SINGLE,
+    TRANSLATOR,
+    BLOCKER,
+    BENDER
+}

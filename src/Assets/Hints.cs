@@ -35,13 +35,13 @@ public class Hints : UnityEngine.MonoBehaviour
 		{
 			prefab = UnityEngine.Resources.Load( "Prefabs/Misc/psycho" ) as UnityEngine.GameObject;
 
-			UnityEngine.GameObject FX = UnityEngine.Instantiate( UnityEngine.Resources.Load("PsychoAppearFx"),
+			UnityEngine.GameObject FX = UnityEngine.Object.Instantiate( UnityEngine.Resources.Load("PsychoAppearFx"),
 			                                                   m_charHintCreatePos,
 			                                                   UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
-			UnityEngine.Destroy( FX, 2.0f );
+			UnityEngine.Object.Destroy( FX, 2.0f );
 		}
 
-		m_charHintGO = UnityEngine.Instantiate( prefab,
+		m_charHintGO = UnityEngine.Object.Instantiate( prefab,
 		                                       m_charHintCreatePos,
 		                                       UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 	}

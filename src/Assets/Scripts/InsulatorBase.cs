@@ -161,3 +161,9 @@ public class InsulatorBase
         m_gameScript.m_listInsulators.Remove(this);
     }
 }
+
+public enum InsulatorType
+{
+    STATIC,
+    TWO_POINT
+}

@@ -207,3 +207,9 @@ public class LoneChargeBase
         m_gameScript.m_listLoneCharges.Remove(this);
     }
 }
+
+public enum LoneChargeType
+{
+    STATIC,
+    STATIC_VARYING_FIELD
+}

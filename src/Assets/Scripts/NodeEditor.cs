@@ -16,6 +16,13 @@ public class NodeEditor : MonoBehaviour
     public GameObject m_blueMarkerGO;               // Blue Direction Marker
     public int m_nodeIndex = -1;                    // Node Index in the List
 
+    // Which direction marker, as the color that UpdateParamsByAngle takes
+    public static class MARKER_ID
+    {
+        public const int RED = 1;
+        public const int BLUE = 2;
+    }
+
     public class RowColParams
     {
         public int row;
