@@ -19,6 +19,7 @@ public sealed class Session : IDisposable
     public readonly List<string> Output = new List<string>();
     public readonly string PrefsFile;
     readonly Player m_player;
+    string m_levelFile;
 
     static List<KeyValuePair<FieldInfo, object>> SnapshotStatics()
     {
@@ -37,7 +38,7 @@ public sealed class Session : IDisposable
     }
 
     // A new start of the program, at the given scene; prefs: the saved preferences to start with.
-    public Session(string scene = "splash", string prefsFile = null)
+    public Session(string scene = "splash", string prefsFile = null, Action<Session> setup = null)
     {
         foreach (var kv in s_statics)
         {
@@ -49,11 +50,33 @@ public sealed class Session : IDisposable
         Engine.Reset(PrefsFile, 7);
         Engine.Output = Output.Add;
         Scenes.Register();
+        if (null != setup)
+        {
+            setup(this);
+        }
         Engine.LoadScene(scene);
+        Engine.Frame();
         m_player = new Player(Output.Add);
     }
 
     public static string Src { get { return s_src; } }
+
+    // The game scene on a level of the test's own, with the statics the menu sets; battery taps are
+    // accepted 3 seconds after the start.
+    public static Session Play(string levelText, int level = 1, int objective = 1)
+    {
+        return new Session("game", null, s =>
+        {
+            s.m_levelFile = "test_" + Guid.NewGuid().ToString("N");
+            File.WriteAllText(Path.Combine(s_src, "Assets/Resources/Levels", s.m_levelFile + ".txt"), levelText);
+            Game.m_strLevelToPlay = s.m_levelFile;
+            GameProgress.m_currentLocation = 1;
+            GameProgress.m_currentLevel = level;
+            GameProgress.m_currentObjective = objective;
+        }).Run("wait 3.5");
+    }
+
+    public Game Game { get { return GameObject.Find("Game").GetComponent<Game>(); } }
 
     public Session Run(params string[] commands)
     {
@@ -78,6 +101,10 @@ public sealed class Session : IDisposable
 
     public void Dispose()
     {
+        if (null != m_levelFile)
+        {
+            File.Delete(Path.Combine(s_src, "Assets/Resources/Levels", m_levelFile + ".txt"));
+        }
         Engine.SavePrefs();
         Assert.Empty(Engine.Errors);
     }
