@@ -156,6 +156,11 @@ public class Player
                 {
                     continue;
                 }
+                if (!Engine.CanPress(script, method))
+                {
+                    m_output("the button that calls " + method + " is hidden or not interactable");
+                    return;
+                }
                 object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
                 try
                 {

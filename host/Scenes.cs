@@ -58,6 +58,17 @@ public static class Scenes
         return type == typeof(GameObject) ? (object)go : go.AddComponent(type);
     }
 
+    // The owner's field gets a button under parent that calls target's method when pressed.
+    static void Button(Component owner, string field, GameObject parent, MonoBehaviour target, string method)
+    {
+        GameObject go = new GameObject(field);
+        go.transform.SetParent(parent.transform);
+        Button button = go.AddComponent<Button>();
+        FieldInfo f = owner.GetType().GetField(field);
+        f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)go : button);
+        Engine.OnClick(button, target, method);
+    }
+
     static void BuildSplash()
     {
         MakeCamera();
@@ -126,6 +137,13 @@ public static class Scenes
         Hidden(spins, "m_exclaim_GO", "m_textTImeLeft", "m_fxCharge1_GO", "m_fxCharge2_GO", "m_fxHelp_GO",
                "m_fxSpins1_GO", "m_fxSpins2_GO");
         Hidden(daily, "m_dailyReward", "m_coin");
+
+        // buttons that lock what they call: the objectives not yet earned, the wheels while hidden or spinning
+        Button(menu, "m_btnColored", menu.m_objectiveSelection, menu, "OnObjectiveColoredClick");
+        Button(menu, "m_btnTimer", menu.m_objectiveSelection, menu, "OnObjectiveTimerClick");
+        Button(spins, "m_btnSpin", wheelScreen.gameObject, spins, "OnClickSpinBtn");
+        Button(spins, "m_btnCancel", wheelScreen.gameObject, spins, "OnClickSpinCancel");
+        Button(daily, "m_btnSpin", daily.m_dailyReward, daily, "OnClickSpin");
     }
 
     static void BuildGame()

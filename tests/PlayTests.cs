@@ -30,6 +30,7 @@ public class PlayTests
     {
         using (Session s = new Session("menu"))
         {
+            PlayerPrefs.SetInt("level_progress_1", 3);
             s.Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked " + level, "wait 1");
             if (level > 0)
             {
@@ -61,6 +62,7 @@ public class PlayTests
                   "click TutorialManager OnClickTutFullscreenPlay", "wait 2", LEFT_UP, "wait 1", LEFT_UP, "wait 6");
             Assert.Equal("menu", Engine.SceneName);
             Assert.Equal(0, PlayerPrefs.GetInt("levels_unlocked"));
+            Assert.True(AudioManagerMenu.Instance.m_levelUnlock.isPlaying);
 
             s.Run("click Menu OnLevelClicked 0", "wait 3", "click TutorialManager OnClickTutFullscreenPlay", "wait 2",
                   TOP_RIGHT, "wait 1", TOP_RIGHT, "wait 6");

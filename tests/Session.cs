@@ -38,7 +38,7 @@ public sealed class Session : IDisposable
     }
 
     // A new start of the program, at the given scene; prefs: the saved preferences to start with.
-    public Session(string scene = "splash", string prefsFile = null, Action<Session> setup = null)
+    public Session(string scene = "splash", string prefsFile = null, Action<Session> setup = null, int seed = 7)
     {
         foreach (var kv in s_statics)
         {
@@ -47,7 +47,7 @@ public sealed class Session : IDisposable
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Directory.SetCurrentDirectory(s_src);
         PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "electric-" + Guid.NewGuid().ToString("N") + ".prefs");
-        Engine.Reset(PrefsFile, 7);
+        Engine.Reset(PrefsFile, seed);
         Engine.Output = Output.Add;
         Scenes.Register();
         if (null != setup)

@@ -89,6 +89,20 @@ namespace UnityEngine
             animator.m_events.Add(new AnimationEvent { method = method, delay = delay, onEnable = onEnable });
         }
 
+        // What a button calls when it is pressed, as the scene declares it.
+        public static void OnClick(UnityEngine.UI.Selectable button, MonoBehaviour target, string method)
+        {
+            Runtime.s_clicks.Add(Tuple.Create(button, target, method));
+        }
+
+        // A press reaches target.method when no button calls it, or when one that does is active and interactable.
+        public static bool CanPress(MonoBehaviour target, string method)
+        {
+            List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>> buttons = Runtime.s_clicks.FindAll(
+                c => !Object.IsNull(c.Item1) && c.Item2 == target && c.Item3 == method);
+            return buttons.Count == 0 || buttons.Exists(c => c.Item1.m_interactable && c.Item1.gameObject.activeInHierarchy);
+        }
+
         public static void SavePrefs()
         {
             PlayerPrefs.Save();

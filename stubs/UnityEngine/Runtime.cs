@@ -45,6 +45,7 @@ namespace UnityEngine
         internal static List<string> s_lastLabels = new List<string>();
 
         internal static List<GameObject> s_objects = new List<GameObject>();
+        internal static List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>> s_clicks = new List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>>();
         internal static Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
         internal static Dictionary<string, Action<GameObject>> s_prefabBuilders = new Dictionary<string, Action<GameObject>>();
         static Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
@@ -73,6 +74,7 @@ namespace UnityEngine
             s_labels.Clear();
             s_lastLabels.Clear();
             s_objects.Clear();
+            s_clicks.Clear();
             s_scenes.Clear();
             s_prefabBuilders.Clear();
             s_prefabs.Clear();
