@@ -58,21 +58,12 @@ public class AudioManagerIngame : MonoBehaviour
     // Mutes (0) or unmutes (1) all the sound effects
     public void SetSfxPlayerStatus(int status)
     {
-        AudioSource[] sources =
+        foreach (AudioSource source in GetComponentsInChildren<AudioSource>(true))
         {
-            m_cableLooping, m_chargerLooping,
-            m_btnClick, m_curtainSlide, m_balloonBurst, m_batteryTap, m_cableBreak, m_cageOpen,
-            m_chargeExplode, m_chargeVoiceRed, m_chargeVoiceBlue, m_coinReward,
-            m_collectableStar, m_collectableCoin, m_collectableMemento, m_collectableVolts,
-            m_conductorTeleport, m_gameWon, m_insulatorAngry, m_insulatorKill, m_insulatorLaugh,
-            m_insulatorSurprise, m_loneChargeAttract, m_loneChargeRepel, m_nodeDisconnect,
-            m_portalEntry, m_psychoMovement, m_semiconductorSuction, m_starEntry, m_timeUp,
-            m_timerTick, m_trophyWin, m_victoryTune
-        };
-
-        foreach (AudioSource source in sources)
-        {
-            source.mute = (0 == status);
+            if (source != m_music)
+            {
+                source.mute = (0 == status);
+            }
         }
     }
 

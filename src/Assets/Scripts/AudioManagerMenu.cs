@@ -38,17 +38,12 @@ public class AudioManagerMenu : MonoBehaviour
     // Mutes (0) or unmutes (1) all the sound effects
     public void SetSfxPlayerStatus(int status)
     {
-        AudioSource[] sources =
+        foreach (AudioSource source in GetComponentsInChildren<AudioSource>(true))
         {
-            m_spinWheel,
-            m_btnClick, m_chargeVoiceRed, m_chargeVoiceBlue, m_curtainSlide, m_levelUnlock,
-            m_locationUnlock, m_memento, m_popupWindow, m_spinBtnClick, m_spinwheelCoin,
-            m_spinwheelEntry, m_spinwheelVoltage
-        };
-
-        foreach (AudioSource source in sources)
-        {
-            source.mute = (0 == status);
+            if (source != m_music)
+            {
+                source.mute = (0 == status);
+            }
         }
     }
 
