@@ -62,10 +62,16 @@ public static class Prefabs
         Define<Battery>("PrefabsEditor/battery_prop", b => b.m_color = 3);
         foreach (string name in new[] { "node", "node_empty", "bulb", "blocker2", "blocker4", "collectable", "cage", "cage_only", "button",
                                         "lone_static", "lone_vary", "insulator_static", "insulator_vary", "conductor_single",
-                                        "conductor_filler", "conductor_translator", "conductor_bender", "conductor_face",
+                                        "conductor_filler", "conductor_translator", "conductor_face",
                                         "semi_single", "semi_filler", "semi_translator", "semi_body" })
         {
             Tappable("PrefabsEditor/" + name);
         }
+        // the bender's line runs from the conductor through the bend to the target
+        Engine.RegisterPrefab("PrefabsEditor/conductor_bender", go =>
+        {
+            go.AddComponent<BoxCollider2D>();
+            go.AddComponent<LineRenderer>().SetVertexCount(3);
+        });
     }
 }

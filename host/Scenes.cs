@@ -160,7 +160,11 @@ public static class Scenes
 
     static void BuildEditor()
     {
-        Make<EditorTool>("EditorTool");
+        // the editor kept from before a play-test is the one that comes back
+        if (null == EditorTool._instance)
+        {
+            Make<EditorTool>("EditorTool");
+        }
         MakeCamera();
 
         // the palette, beside the grid

@@ -31,7 +31,7 @@ public class Bulb : MonoBehaviour
     // Outside the editor, looks up the steady glow effect of the bulb
     void Start()
     {
-        if (null == EditorTool._instance)
+        if ("editor" != Application.loadedLevelName)
         {
             GameObject goSteadyGlow = transform.Find("BulbSteadyGlow").gameObject;
             m_glowSteadyFX = goSteadyGlow.GetComponent<ParticleSystem>();

@@ -265,8 +265,8 @@ public class Game : MonoBehaviour
 
         while (GameState.PLAYING == m_gameState)
         {
-            yield return new WaitForSeconds(1.0f);
             OnClickBattery(m_hintsScript.m_currentBatteryGO);
+            yield return new WaitForSeconds(1.0f);
         }
 
     }
@@ -1636,6 +1636,10 @@ public class Game : MonoBehaviour
 
     void OnGUI()
     {
+        if (null != EditorTool._instance && GUI.Button(new Rect(20, 10, 80, 40), "Editor"))
+        {
+            LoadEditorScene();
+        }
     }
 
     void TapAction(GameObject collider_GO)
@@ -1840,7 +1844,7 @@ public class Game : MonoBehaviour
                 return;
             }
 
-            if (0 == GameProgress.m_currentLevel)
+            if (0 == GameProgress.m_currentLevel && null == EditorTool._instance)
             {
                 m_batteryTapCount++;
                 m_tutorialManager.ManageRegions(m_batteryTapCount);

@@ -16,7 +16,7 @@ public class EditorTool : MonoBehaviour {
 		}
 	}
 
-	private const string m_strDirLevels = "Assets\\Resources\\Levels";
+	private const string m_strDirLevels = "Assets/Resources/Levels";
 
 	private int m_gridType;
 	
@@ -700,7 +700,7 @@ public class EditorTool : MonoBehaviour {
 			Directory.CreateDirectory(m_strDirLevels);
 		}
 
-		string filePath = "Assets\\Resources\\Levels\\" + m_strLevelFile + ".txt";
+		string filePath = "Assets/Resources/Levels/" + m_strLevelFile + ".txt";
 		
 		string strSaveGame = "";
 		strSaveGame += "GRID_TYPE," + m_gridType.ToString() + ",\r\n";
