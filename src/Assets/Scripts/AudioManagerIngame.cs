@@ -3,13 +3,9 @@ using System.Collections;
 
 // The game scene's sound player: one AudioSource per sound effect and one for the music,
 // muted by the player's sound and music settings.
-public class AudioManagerIngame : MonoBehaviour
+public class AudioManagerIngame : AudioManagerBase
 {
-    const float MUSIC_FADE_OUT_TIME = 1.0f;
-
     public static AudioManagerIngame Instance { get; private set; }
-
-    public AudioSource m_music;
 
     // looping effects
     public AudioSource m_cableLooping;
@@ -48,57 +44,9 @@ public class AudioManagerIngame : MonoBehaviour
     public AudioSource m_trophyWin;
     public AudioSource m_victoryTune;
 
-    bool m_musicOn = true;
-
     void Awake()
     {
         Instance = this;
-    }
-
-    // Mutes (0) or unmutes (1) all the sound effects
-    public void SetSfxPlayerStatus(int status)
-    {
-        foreach (AudioSource source in GetComponentsInChildren<AudioSource>(true))
-        {
-            if (source != m_music)
-            {
-                source.mute = (0 == status);
-            }
-        }
-    }
-
-    // Mutes (0) or unmutes (1) the music; while it is off, PlayMusic does nothing
-    public void SetMusicPlayerStatus(int status)
-    {
-        m_musicOn = (1 == status);
-        m_music.mute = !m_musicOn;
-    }
-
-    public void PlayMusic()
-    {
-        if (m_musicOn)
-        {
-            PlayLooping(m_music);
-        }
-    }
-
-    // Lowers the music to silence over MUSIC_FADE_OUT_TIME, then stops it
-    public IEnumerator FadeOutMusic()
-    {
-        float startVolume = m_music.volume;
-        float elapsedTime = 0.0f;
-
-        while (elapsedTime < MUSIC_FADE_OUT_TIME)
-        {
-            elapsedTime += Time.deltaTime;
-            m_music.volume = startVolume * (1.0f - elapsedTime / MUSIC_FADE_OUT_TIME);
-            yield return null;
-        }
-
-        m_music.Stop();
-
-        // back to its volume for the next PlayMusic
-        m_music.volume = startVolume;
     }
 
     public void PlayCableLooping()
@@ -291,11 +239,5 @@ public class AudioManagerIngame : MonoBehaviour
     public void PlayVictoryTune()
     {
         m_victoryTune.Play();
-    }
-
-    void PlayLooping(AudioSource source)
-    {
-        source.loop = true;
-        source.Play();
     }
 }
