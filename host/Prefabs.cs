@@ -40,6 +40,11 @@ public static class Prefabs
             });
         }
 
+        // the tutorials' hand pointer is shown once the card is closed, the region boxes by the taps
+        Engine.RegisterPrefab("Prefabs/Tutorial/Prequel/tut_hand_pointer", go => go.AddComponent<SpriteRenderer>().enabled = false);
+        Engine.RegisterPrefab("Prefabs/Tutorial/Prequel/tut_region_box_ver", go => go.SetActive(false));
+        Engine.RegisterPrefab("Prefabs/Tutorial/Prequel/tut_region_box_hor", go => go.SetActive(false));
+
         // three balloons float up after a win: blue, red and green
         Engine.RegisterPrefab("Prefabs/Balloons/BalloonCreator", go =>
         {

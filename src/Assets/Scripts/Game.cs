@@ -2553,6 +2553,7 @@ public class Game : MonoBehaviour
 
                         UpdateDeltasCovered(chargeScript);
                         chargeScript.MoveBy(chargeScript.m_deltaDistance);
+                        m_semiconductorEngaged = semiBase;
 
                         SetBulbOpaque();
 
