@@ -2557,6 +2557,7 @@ public class Game : MonoBehaviour
 
                         UpdateDeltasCovered(chargeScript);
                         chargeScript.MoveBy(chargeScript.m_deltaDistance);
+                        m_semiconductorEngaged = semiBase;
 
                         SetBulbOpaque();
 
