@@ -20,13 +20,10 @@ namespace UnityEngine
     // A placeholder movie: always ready, it plays nothing.
     public class MovieTexture : Texture
     {
-        internal bool m_playing;
-
         public bool isReadyToPlay { get { return true; } }
 
         public void Play()
         {
-            m_playing = true;
         }
     }
 
@@ -204,35 +201,20 @@ namespace UnityEngine
         public bool onEnable;
     }
 
+    // A box of one unit, scaled with its object, around the object's position.
     public class Collider2D : Behaviour
     {
-        internal Vector2 m_size = new Vector2(1f, 1f);
-
         internal bool Contains(Vector2 point)
         {
             Vector3 center = transform.position;
             Vector3 scale = transform.lossyScale;
-            float angle = transform.eulerAngles.z;
-            bool turned = System.Math.Abs(angle - 90f) < 1f || System.Math.Abs(angle - 270f) < 1f;
-            float w = System.Math.Abs(m_size.x * (turned ? scale.y : scale.x));
-            float h = System.Math.Abs(m_size.y * (turned ? scale.x : scale.y));
-            if (turned)
-            {
-                float t = w;
-                w = h;
-                h = t;
-            }
-            return System.Math.Abs(point.x - center.x) <= w / 2f && System.Math.Abs(point.y - center.y) <= h / 2f;
+            return System.Math.Abs(point.x - center.x) <= System.Math.Abs(scale.x) / 2f
+                && System.Math.Abs(point.y - center.y) <= System.Math.Abs(scale.y) / 2f;
         }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size
-        {
-            get { return m_size; }
-            set { m_size = value; }
-        }
     }
 
     public static class Physics2D

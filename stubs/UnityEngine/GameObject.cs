@@ -98,12 +98,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            Component found = Runtime.FindInChildren(m_transform, typeof(T), false);
-            if (found == null && m_placeholder)
-            {
-                found = Runtime.GetOrMake(this, typeof(T));
-            }
-            return (T)(object)found;
+            T[] found = GetComponentsInChildren<T>(false);
+            return found.Length > 0 ? found[0] : GetComponent<T>();
         }
 
         public T[] GetComponentsInChildren<T>()

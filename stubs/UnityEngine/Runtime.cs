@@ -300,28 +300,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static Component FindInChildren(Transform t, Type type, bool includeInactive)
-        {
-            if (!includeInactive && !t.m_gameObject.activeInHierarchy && !t.m_gameObject.m_isAsset)
-            {
-                return null;
-            }
-            Component c = t.m_gameObject.Lookup(type);
-            if (c != null)
-            {
-                return c;
-            }
-            foreach (Transform child in t.m_children)
-            {
-                c = FindInChildren(child, type, includeInactive);
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         internal static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !t.m_gameObject.activeInHierarchy && !t.m_gameObject.m_isAsset)
