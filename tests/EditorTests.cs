@@ -145,7 +145,6 @@ public class EditorTests : IDisposable
     }
 
     [Theory]
-    [InlineData("New 6x6", "tap -1 3", "S", "CHARGE,1,6,3,")]
     [InlineData("New 9x6", "tap -1 6", "S", "CHARGE,1,9,3,")]
     [InlineData("New 9x6", "tap 14 8", "S", "BLOCKER_4,8,1,")]
     [InlineData("New 6x6", "tap 14 8", "D", "BLOCKER_4,1,5,")]

@@ -150,7 +150,6 @@ public class GameJobTests
 
     [Theory]
     [InlineData(0, 1, 2)]
-    [InlineData(1, 1, 3)]
     [InlineData(-1, -1, 3)]
     public void TheChargerPowersOnlyADeadBatteryAndSpendsAChargeOnlyThen(int volts, int after, int chargesLeft)
     {

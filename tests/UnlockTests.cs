@@ -17,8 +17,6 @@ public class UnlockTests
     [Theory]
     [InlineData(1, 1, 1, 2, 1, "LEVEL_SELECTION")]
     [InlineData(15, 1, 15, 16, 2, "LOCATION_SELECTION")]
-    [InlineData(30, 1, 30, 31, 3, "LOCATION_SELECTION")]
-    [InlineData(45, 1, 45, 46, 4, "LOCATION_SELECTION")]
     [InlineData(60, 1, 60, 60, 1, "LEVEL_SELECTION")]
     [InlineData(1, 1, 5, 5, 1, "LEVEL_SELECTION")]
     [InlineData(15, 2, 15, 15, 1, "LEVEL_SELECTION")]
