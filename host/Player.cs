@@ -30,7 +30,7 @@ public class Player
         return null;
     }
 
-    public static List<string> Split(string line)
+    static List<string> Split(string line)
     {
         List<string> words = new List<string>();
         int i = 0;
@@ -128,7 +128,7 @@ public class Player
     void Click(string objectName, string method, string arg)
     {
         GameObject go = GameObject.Find(objectName);
-        foreach (GameObject root in Engine.Roots())
+        foreach (GameObject root in null == go ? Engine.Roots() : new List<GameObject>())
         {
             foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>())
             {
