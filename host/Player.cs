@@ -156,12 +156,12 @@ public class Player
                 {
                     continue;
                 }
-                if (!Engine.CanPress(script, method))
+                object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
+                if (!Engine.CanPress(script, method, arg == null ? null : args[0]))
                 {
                     m_output("the button that calls " + method + " is hidden or not interactable");
                     return;
                 }
-                object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
                 try
                 {
                     mi.Invoke(script, args);

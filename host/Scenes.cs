@@ -99,7 +99,7 @@ public static class Scenes
         Make<GameProgress>("GameProgress");
         Make<CursorManager>("CursorManager");
         MakeCamera();
-        Make<UnlockManager>("UnlockManager");
+        UnlockManager unlock = Make<UnlockManager>("UnlockManager");
         Menu menu = Make<Menu>("Menu");
         DailyReward daily = menu.gameObject.AddComponent<DailyReward>();
         Make<Tips>("Tips");
@@ -138,7 +138,28 @@ public static class Scenes
                "m_fxSpins1_GO", "m_fxSpins2_GO");
         Hidden(daily, "m_dailyReward", "m_coin");
 
-        // buttons that lock what they call: the objectives not yet earned, the wheels while hidden or spinning
+        // one level selection, whose tiles start locked until UnlockManager opens them; a_1 and b_1 are the tutorials
+        unlock.m_levelSelection = menu.m_levelSelection;
+        Transform levels = menu.m_levelSelection.transform;
+        menu.m_level_A1_GO = levels.Find("levels_location_1/content_location_1/a_1").gameObject;
+        menu.m_level_B1_GO = levels.Find("levels_location_1/content_location_1/b_1").gameObject;
+        Engine.OnClick(menu.m_level_A1_GO.GetComponent<Button>(), menu, "OnLevelClicked", -1);
+        Engine.OnClick(menu.m_level_B1_GO.GetComponent<Button>(), menu, "OnLevelClicked", 0);
+        menu.m_level_B1_GO.GetComponent<Button>().interactable = false;
+        for (int loc = 1; loc <= 4; loc++)
+        {
+            GameObject location = levels.Find("levels_location_" + loc).gameObject;
+            typeof(Menu).GetField("m_location" + loc).SetValue(menu, location);
+            for (int i = 1; i <= 15; i++)
+            {
+                Button tile = location.transform.Find("content_location_" + loc + "/" + i).GetComponent<Button>();
+                tile.interactable = false;
+                Engine.OnClick(tile, menu, "OnLevelClicked", i);
+            }
+        }
+
+        // buttons that lock what they call: the levels and objectives not yet earned, the wheels while hidden or spinning
+        Button(menu, "m_btnPlay", menu.m_objectiveSelection, menu, "OnPlayGameClick");
         Button(menu, "m_btnColored", menu.m_objectiveSelection, menu, "OnObjectiveColoredClick");
         Button(menu, "m_btnTimer", menu.m_objectiveSelection, menu, "OnObjectiveTimerClick");
         Button(spins, "m_btnSpin", wheelScreen.gameObject, spins, "OnClickSpinBtn");
@@ -165,6 +186,8 @@ public static class Scenes
         menu.m_canvas = new GameObject("Canvas");
         tutorial.m_chargerBtn = (Button)HiddenChild(menu.m_canvas.transform, "charger", typeof(Button));
         HiddenChild(menu.m_canvas.transform, "timer", typeof(GameObject));
+        Engine.OnClick(tutorial.m_chargerBtn, game, "OnChargerBtnClick");
+        Button(menu, "m_hints_GO", menu.m_canvas, game, "OnHintsBtnClick");
 
         Hidden(game, "m_charger_GO", "m_redDot_GO", "m_tilesColorParent_GO");
         Hidden(menu, "m_gameEnd", "m_gameLost", "m_objectiveGeneral", "m_objectiveColored", "m_objectiveTimer",
@@ -172,6 +195,15 @@ public static class Scenes
                "m_glowBG_GO", "m_gameTitle_GO", "m_audioRedline", "m_musicRedline", "m_starsHud_GO",
                "m_hudStar1_GO", "m_hudStar2_GO", "m_hudStar3_GO");
         Hidden(tutorial, "m_tutFullscreen_GO", "m_canvasWorldTut1_GO");
+
+        // the scoreboard's buttons
+        Button(menu, "m_btnNext", menu.m_gameEnd, menu, "OnClickNextLevel");
+        Button(menu, "m_btnPlay", menu.m_gameEnd, menu, "OnClickScoreboardPlay");
+        Button(menu, "m_btnReplay", menu.m_gameEnd, menu, "OnClickScoreboardReplay");
+        Button(menu, "m_btnMenu", menu.m_gameEnd, menu, "OnScoreboardMenuClick");
+        Button(menu, "m_btnObjectiveGeneral", menu.m_gameEnd, menu, "OnClickObjectiveGeneral");
+        Button(menu, "m_btnObjectiveColored", menu.m_gameEnd, menu, "OnClickObjectiveColored");
+        Button(menu, "m_btnObjectiveTimer", menu.m_gameEnd, menu, "OnClickObjectiveTimer");
         Hidden(characters, "m_canvasCharacter_GO");
         characters.m_txtDialogue = characters.m_canvasCharacter_GO.AddComponent<Text>();
     }

@@ -153,9 +153,10 @@ public class GameJobTests
     [InlineData(-1, -1, 3)]
     public void TheChargerPowersOnlyADeadBatteryAndSpendsAChargeOnlyThen(int volts, int after, int chargesLeft)
     {
-        using (Session s = Session.Play(Level("3,3,3,3,1,3,1,3", "-1,-1,-1,-1," + volts + ",-1,-1,-1")))
+        using (Session s = Session.Play(Level("3,3,3,3,1,3,1,3", "-1,-1,-1,-1," + volts + ",-1,-1,-1"), 18))
         {
-            s.Run("click Game OnChargerBtnClick", "wait 0.5", LEFT_UP, "wait 1");
+            PlayerPrefs.SetInt("battery_charged_once", 1);
+            s.Run("click MenuIngame OnReplayClick", "wait 3.5", "click Game OnChargerBtnClick", "wait 0.5", LEFT_UP, "wait 1");
             Assert.Equal(after, s.Game.m_listBattery[4].GetComponent<Battery>().m_volts);
             Assert.Equal(chargesLeft, PlayerPrefs.GetInt("battery_charger"));
             Assert.Equal(Game.GameState.PLAYING, s.Game.m_gameState);

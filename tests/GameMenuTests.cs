@@ -15,7 +15,7 @@ public class GameMenuTests
     {
         Session s = new Session("menu");
         PlayerPrefs.SetInt("levels_unlocked", 1);
-        return s.Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 1", "wait 1",
+        return s.Restart().Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 1", "wait 1",
                      "click Menu OnObjectiveGeneralClick", "wait 1", "click Menu OnPlayGameClick", "wait 6", LEFT_UP, "wait 1", LEFT_UP, "wait 3");
     }
 
@@ -115,7 +115,8 @@ public class GameMenuTests
     {
         using (Session s = new Session("menu"))
         {
-            s.Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 0", "wait 5",
+            PlayerPrefs.SetInt("levels_unlocked", 0);
+            s.Restart().Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 0", "wait 5",
                   "click TutorialManager OnClickTutFullscreenPlay", "wait 2");
             GameObject vertical = GameObject.Find("tut_region_box_ver(Clone)"), horizontal = Engine.FindAny("tut_region_box_hor(Clone)");
             Assert.Null(vertical);

@@ -38,9 +38,13 @@ public class MenuTests
     {
         using (Session s = new Session("menu"))
         {
+            PlayerPrefs.SetInt("levels_unlocked", 3);
             PlayerPrefs.SetInt("level_progress_3", 2);
             PlayerPrefs.SetInt("level_progress_objective_3_1", 3);
-            s.Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 3", "wait 1",
+            s.Restart().Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked 4", "wait 1");
+            Assert.Equal(Menu.PAGE_TYPE.LEVEL_SELECTION, Menu.m_pageType);
+            Assert.False(Menu.m_objectiveSelection.activeSelf);
+            s.Run("click Menu OnLevelClicked 3", "wait 1",
                   "click Menu OnObjectiveTimerClick", "wait 1");
             Assert.Equal("Level 3", Menu.m_txtLevelNum.text);
             Assert.Equal("Collect 3 golden stars", Menu.m_txtObjective.text);

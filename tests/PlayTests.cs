@@ -30,8 +30,9 @@ public class PlayTests
     {
         using (Session s = new Session("menu"))
         {
+            PlayerPrefs.SetInt("levels_unlocked", 1);
             PlayerPrefs.SetInt("level_progress_1", 3);
-            s.Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked " + level, "wait 1");
+            s.Restart().Run("click Menu OnStartClick", "wait 1", "click Menu OnLocationClick 1", "wait 1", "click Menu OnLevelClicked " + level, "wait 1");
             if (level > 0)
             {
                 s.Run("click Menu " + objective, "wait 1", "click Menu OnPlayGameClick");

@@ -61,6 +61,14 @@ public sealed class Session : IDisposable
 
     public static string Src { get { return s_src; } }
 
+    // The program started again on the progress saved so far, at the scene it is in.
+    public Session Restart()
+    {
+        Engine.LoadScene(Engine.SceneName);
+        Engine.Frame();
+        return this;
+    }
+
     // The game scene on a level of the test's own, with the statics the menu sets; battery taps are
     // accepted 3 seconds after the start.
     public static Session Play(string levelText, int level = 1, int objective = 1)

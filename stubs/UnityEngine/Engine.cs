@@ -89,18 +89,19 @@ namespace UnityEngine
             animator.m_events.Add(new AnimationEvent { method = method, delay = delay, onEnable = onEnable });
         }
 
-        // What a button calls when it is pressed, as the scene declares it.
-        public static void OnClick(UnityEngine.UI.Selectable button, MonoBehaviour target, string method)
+        // What a button calls when it is pressed, as the scene declares it, with the argument it passes if any.
+        public static void OnClick(UnityEngine.UI.Selectable button, MonoBehaviour target, string method, object argument = null)
         {
-            Runtime.s_clicks.Add(Tuple.Create(button, target, method));
+            Runtime.s_clicks.Add(Tuple.Create(button, target, method, argument));
         }
 
-        // A press reaches target.method when no button calls it, or when one that does is active and interactable.
-        public static bool CanPress(MonoBehaviour target, string method)
+        // A press reaches target.method when no button calls it, or when one that does, with that argument if it
+        // passes one, is there, active and interactable.
+        public static bool CanPress(MonoBehaviour target, string method, object argument = null)
         {
-            List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>> buttons = Runtime.s_clicks.FindAll(
-                c => !Object.IsNull(c.Item1) && c.Item2 == target && c.Item3 == method);
-            return buttons.Count == 0 || buttons.Exists(c => c.Item1.m_interactable && c.Item1.gameObject.activeInHierarchy);
+            List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string, object>> buttons = Runtime.s_clicks.FindAll(
+                c => c.Item2 == target && c.Item3 == method && (null == c.Item4 || c.Item4.Equals(argument)));
+            return buttons.Count == 0 || buttons.Exists(c => !Object.IsNull(c.Item1) && c.Item1.m_interactable && c.Item1.gameObject.activeInHierarchy);
         }
 
         public static void SavePrefs()

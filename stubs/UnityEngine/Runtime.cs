@@ -45,7 +45,7 @@ namespace UnityEngine
         internal static List<string> s_lastLabels = new List<string>();
 
         internal static List<GameObject> s_objects = new List<GameObject>();
-        internal static List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>> s_clicks = new List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string>>();
+        internal static List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string, object>> s_clicks = new List<Tuple<UnityEngine.UI.Selectable, MonoBehaviour, string, object>>();
         internal static Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
         internal static Dictionary<string, Action<GameObject>> s_prefabBuilders = new Dictionary<string, Action<GameObject>>();
         static Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
