@@ -176,6 +176,7 @@ public static class Scenes
         game.gameObject.AddComponent<LevelLoader>();
         MenuIngame menu = Make<MenuIngame>("MenuIngame");
         Make<Hints>("Hints");
+        Make<StarAnimator>("StarAnimator");
         TutorialManager tutorial = Make<TutorialManager>("TutorialManager");
         Make<GameRecorder>("GameRecorder");
         Make<ConductorCreator>("ConductorCreator");

@@ -83,7 +83,7 @@ public class Battery : MonoBehaviour {
         }
 
         UpdateVolts(1);
-        PlayerPrefs.SetInt(GameProgress.KEY_BATTERY_CHARGED_ONCE, 1);
+        m_gameScript.m_gameProgressScript.SetBatteryChargedOnce(1);
         return true;
     }
 
