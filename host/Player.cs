@@ -67,59 +67,66 @@ public class Player
             return true;
         }
         string[] a = words.ToArray();
-        switch (a[0])
+        try
         {
-            case "wait":
-                Frames((int)Math.Round(float.Parse(a[1], CultureInfo.InvariantCulture) * FRAMES_PER_SECOND));
-                break;
-
-            case "tap":
-                Vector3 pos = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture), 0f);
-                int button = a.Length > 3 && a[3] == "right" ? 1 : 0;
-                Engine.SetMouse(pos, button, -1);
-                Frames(1);
-                Engine.SetMouse(pos, -1, button);
-                Frames(1);
-                break;
-
-            case "key":
-                KeyCode key;
-                if (!Enum.TryParse(a[1], true, out key))
-                {
-                    m_output("no key " + a[1]);
+            switch (a[0])
+            {
+                case "wait":
+                    Frames((int)Math.Round(float.Parse(a[1], CultureInfo.InvariantCulture) * FRAMES_PER_SECOND));
                     break;
-                }
-                Engine.SetKey(key, KeyCode.None);
-                Frames(1);
-                Engine.SetKey(KeyCode.None, key);
-                Frames(1);
-                break;
 
-            case "click":
-                Click(a[1], a[2], a.Length > 3 ? a[3] : null);
-                Frames(1);
-                break;
+                case "tap":
+                    Vector3 pos = new Vector3(float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture), 0f);
+                    int button = a.Length > 3 && a[3] == "right" ? 1 : 0;
+                    Engine.SetMouse(pos, button, -1);
+                    Frames(1);
+                    Engine.SetMouse(pos, -1, button);
+                    Frames(1);
+                    break;
 
-            case "gui":
-                Engine.PressGui(a[1]);
-                Frames(1);
-                break;
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(a[1], true, out key))
+                    {
+                        m_output("no key " + a[1]);
+                        break;
+                    }
+                    Engine.SetKey(key, KeyCode.None);
+                    Frames(1);
+                    Engine.SetKey(KeyCode.None, key);
+                    Frames(1);
+                    break;
 
-            case "type":
-                Engine.TypeText(a.Length > 1 ? a[1] : "");
-                Frames(1);
-                break;
+                case "click":
+                    Click(a[1], a[2], a.Length > 3 ? a[3] : null);
+                    Frames(1);
+                    break;
 
-            case "show":
-                Show(a.Length > 1 ? a[1] : null);
-                break;
+                case "gui":
+                    Engine.PressGui(a[1]);
+                    Frames(1);
+                    break;
 
-            case "quit":
-                return false;
+                case "type":
+                    Engine.TypeText(a.Length > 1 ? a[1] : "");
+                    Frames(1);
+                    break;
 
-            default:
-                m_output("unknown command " + a[0]);
-                break;
+                case "show":
+                    Show(a.Length > 1 ? a[1] : null);
+                    break;
+
+                case "quit":
+                    return false;
+
+                default:
+                    m_output("unknown command " + a[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        {
+            m_output("bad command " + line + ": " + e.Message);
         }
         return !Engine.QuitRequested;
     }

@@ -13,6 +13,11 @@ public static class Program
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
         string src = Player.FindSourceFolder(AppContext.BaseDirectory) ?? Player.FindSourceFolder(Directory.GetCurrentDirectory());
+        if (null == src)
+        {
+            Console.WriteLine("no src/ with ElectricGame.csproj above the program or the working folder");
+            return 1;
+        }
         Directory.SetCurrentDirectory(src);
         Engine.Reset(Path.Combine(src, "PlayerPrefs.txt"), Environment.TickCount);
         Engine.Output = Console.WriteLine;

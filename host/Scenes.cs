@@ -225,7 +225,7 @@ public static class Scenes
             "btn_empty_node", "btn_lone_static", "btn_lone_vary", "btn_insulator_static", "btn_insulator_vary",
             "btn_conductor_single", "btn_conductor_filler", "btn_conductor_translator", "btn_conductor_bender",
             "btn_conductor_face", "btn_semiconductor_single", "btn_semiconductor_filler",
-            "btn_semiconductor_translator", "btn_semi_body"
+            "btn_semiconductor_translator", "btn_semi_body", "btn_coin"
         };
         for (int i = 0; i < palette.Length; i++)
         {

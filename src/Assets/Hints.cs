@@ -127,7 +127,7 @@ public class Hints : UnityEngine.MonoBehaviour
 			yield return null;
 		}
 		
-		transform.position = targetPos;
+		m_charHintGO.transform.position = targetPos;
 	}
 
 	private void SetNextBatteryParameters()

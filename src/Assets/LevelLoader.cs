@@ -128,9 +128,9 @@ public class LevelLoader : UnityEngine.MonoBehaviour
 
 			case "CONDUCTOR_FACE":
 			{
-				float centerX = float.Parse( words[1] );
-				float centerZ = float.Parse( words[2] );
-				float rotY = float.Parse( words[3] );
+				float centerX = float.Parse( words[1], System.Globalization.CultureInfo.InvariantCulture );
+				float centerZ = float.Parse( words[2], System.Globalization.CultureInfo.InvariantCulture );
+				float rotY = float.Parse( words[3], System.Globalization.CultureInfo.InvariantCulture );
 
 				m_GameScript.CreateConductorFace( centerX, centerZ, rotY );
 			}break;
@@ -166,9 +166,9 @@ public class LevelLoader : UnityEngine.MonoBehaviour
 
             case "SEMICONDUCTOR_BODY":
             {
-                float centerX = float.Parse( words[1] );
-                float centerZ = float.Parse( words[2] );
-                float rotY = float.Parse( words[3] );
+                float centerX = float.Parse( words[1], System.Globalization.CultureInfo.InvariantCulture );
+                float centerZ = float.Parse( words[2], System.Globalization.CultureInfo.InvariantCulture );
+                float rotY = float.Parse( words[3], System.Globalization.CultureInfo.InvariantCulture );
                 int lockSetIndex = int.Parse( words[4] );
 
                 m_GameScript.CreateSemiconductorBody( centerX, centerZ, rotY, lockSetIndex );
@@ -188,8 +188,8 @@ public class LevelLoader : UnityEngine.MonoBehaviour
                 int zCell = int.Parse( words[2] );
                 int xDirection = int.Parse( words[3] ); //int the file its = +1 or -1
                 int zDirection = int.Parse( words[4] );
-                float targetDist = float.Parse( words[5] );
-                float speedMovement = float.Parse( words[6] );
+                float targetDist = float.Parse( words[5], System.Globalization.CultureInfo.InvariantCulture );
+                float speedMovement = float.Parse( words[6], System.Globalization.CultureInfo.InvariantCulture );
 
                 m_GameScript.CreateInsulatorTwoPoint( xCell, zCell, xDirection, zDirection, targetDist, speedMovement );
             }break;
@@ -199,7 +199,7 @@ public class LevelLoader : UnityEngine.MonoBehaviour
                 int xCell = int.Parse( words[1] );
                 int zCell = int.Parse( words[2] );
                 int charge = int.Parse( words[3] );
-                float orientation = float.Parse( words[4] );
+                float orientation = float.Parse( words[4], System.Globalization.CultureInfo.InvariantCulture );
 
                 m_GameScript.CreateLoneChargeStatic( xCell, zCell, charge, orientation );
             }break;
@@ -209,8 +209,8 @@ public class LevelLoader : UnityEngine.MonoBehaviour
                 int xCell = int.Parse( words[1] );
                 int zCell = int.Parse( words[2] );
                 int charge = int.Parse( words[3] );
-                float period = float.Parse( words[4] );
-                float orientation = float.Parse( words[5] );
+                float period = float.Parse( words[4], System.Globalization.CultureInfo.InvariantCulture );
+                float orientation = float.Parse( words[5], System.Globalization.CultureInfo.InvariantCulture );
 
                 m_GameScript.CreateLoneChargeVaryField( xCell, zCell, charge, period, orientation );
             }break;

@@ -151,6 +151,10 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        public void Dispose()
+        {
+        }
     }
 
     // Kept in one file, written when asked to save and when the program ends.

@@ -834,7 +834,8 @@ namespace UnityEngine
 
         // ---- blank fill of a built scene's or prefab's unassigned public fields ----
 
-        // A field of a script's type gets the one component of that type among the scene's objects.
+        // A field of a script's type gets the one component of that type among the scene's objects; a field
+        // that Unity does not serialize is never filled.
         internal static void Fill(Component c, List<GameObject> scene)
         {
             Type type = c.GetType();
@@ -844,7 +845,7 @@ namespace UnityEngine
             }
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (f.DeclaringType.Assembly == s_engine)
+                if (f.DeclaringType.Assembly == s_engine || f.IsNotSerialized)
                 {
                     continue;
                 }

@@ -54,7 +54,7 @@ public class Pulsar2 : MonoBehaviour {
 			{
 				nextGO = currentGO.GetComponent<Charge>().m_anchorGO;
 			}
-			else
+			else if(null!=currentGO.GetComponent<Node>())
 			{
 				nextGO = currentGO.GetComponent<Node>().m_anchorGO;
 			}
@@ -113,7 +113,7 @@ public class Pulsar2 : MonoBehaviour {
 			transform.eulerAngles = new Vector3(0f,0f,angle);
 		}
 
-		while(currentGO != endGO)
+		while(currentGO != endGO && null!=nextGO)
 		{
 			// first segment of pulse
 			if(segmentNumber == 1 && null!=currentGO && null!=nextGO)

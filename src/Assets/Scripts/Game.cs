@@ -162,6 +162,7 @@ public class Game : MonoBehaviour
         LevelLoader.GetInstance().LoadLevel(this,m_strLevelToPlay);
 
         SetAnchors();
+        AppendEmptyNodes();
         CreateFillers();
         CreateProps();
         SetBGPartsColor();

@@ -139,7 +139,7 @@ public class MenuIngame : MonoBehaviour
 
 	private void Update() 
 	{
-		if (Input.GetKeyUp(KeyCode.Escape))
+		if (Input.GetKeyUp(KeyCode.Escape) && !m_scoreBoardShown)
 		{
 			AudioManagerIngame.Instance.PlayBtnClick();
 			InvokeOnPauseClick();

@@ -6,8 +6,10 @@ public class Node : MonoBehaviour
     private const float VIBRATION_BEGIN_LENGTH = 8.0f;
     private const float VIBRATION_BREAK_LENGTH = 10.0f;
     public static bool m_vibrating;                 // A node's string is about to break
+    private static int m_vibratingCount;            // Nodes whose strings are about to break
     private bool m_lineVibrating;                   // This node's string is about to break
     private Game m_gameScript;
+    [System.NonSerialized]
     public GameObject m_anchorGO;                   // Next link of the string towards the blue charge, null when unhooked
     public int m_row;                               // Row position in the grid
     public int m_col;                               // Column position in the grid
@@ -166,7 +168,8 @@ public class Node : MonoBehaviour
     void SetVibrating(bool vibrating)
     {
         m_lineVibrating = vibrating;
-        m_vibrating = vibrating;
+        m_vibratingCount += vibrating ? 1 : -1;
+        m_vibrating = 0 < m_vibratingCount;
         m_redLine.SetVertexCount(vibrating ? 3 : 2);
         m_blueLine.SetVertexCount(vibrating ? 3 : 2);
     }
@@ -208,7 +211,7 @@ public class Node : MonoBehaviour
         else if (m_lineVibrating)
         {
             SetVibrating(false);
-            if (!m_gameScript.m_redChargeScript.m_vibrating)
+            if (!m_vibrating && !m_gameScript.m_redChargeScript.m_vibrating)
             {
                 AudioManagerIngame.Instance.StopCableLooping();
             }
@@ -219,7 +222,7 @@ public class Node : MonoBehaviour
     {
         if (m_lineVibrating)
         {
-            m_vibrating = false;
+            m_vibrating = 0 < --m_vibratingCount;
         }
     }
 }

@@ -25,7 +25,7 @@ public class Splash : MonoBehaviour {
 		Screen.showCursor = false;
 
 		m_dir = new DirectoryInfo(Application.dataPath + "/../branding");
-		m_files = m_dir.GetFiles ("*.jpg");
+		m_files = m_dir.Exists ? m_dir.GetFiles ("*.jpg") : new FileInfo[0];
 		m_splashCount = m_files.GetLength (0);
 		Debug.Log ("Files count = " + m_splashCount);
 
@@ -60,6 +60,7 @@ public class Splash : MonoBehaviour {
 
 		var texPic = www.texture;
 		m_splashImage.texture = texPic;
+		www.Dispose();
 
 		m_animSplash.SetTrigger ("show");
 	}

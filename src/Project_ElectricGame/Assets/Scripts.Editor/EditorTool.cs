@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class EditorTool : MonoBehaviour {
 
@@ -434,6 +435,7 @@ public class EditorTool : MonoBehaviour {
 		if (!File.Exists(filePath)) 
 		{ 
 			Debug.Log("SHANK EDITOR :  Could not load file !");
+			m_levelLoaded = false;
 			return;
 		}
 
@@ -567,7 +569,7 @@ public class EditorTool : MonoBehaviour {
 				int row = int.Parse(arrayValues[1]);
 				int col = int.Parse(arrayValues[2]);
 				int color = int.Parse(arrayValues[3]);
-				float fieldStrength = float.Parse(arrayValues[4]);
+				float fieldStrength = float.Parse(arrayValues[4], CultureInfo.InvariantCulture);
 				CreateLoneStatic(row, col, color, fieldStrength);
 			}
 
@@ -576,8 +578,8 @@ public class EditorTool : MonoBehaviour {
 				int row = int.Parse(arrayValues[1]);
 				int col = int.Parse(arrayValues[2]);
 				int color = int.Parse(arrayValues[3]);
-				float fieldStrengthStart = float.Parse(arrayValues[4]);
-				float fieldStrengthEnd = float.Parse(arrayValues[5]);
+				float fieldStrengthStart = float.Parse(arrayValues[4], CultureInfo.InvariantCulture);
+				float fieldStrengthEnd = float.Parse(arrayValues[5], CultureInfo.InvariantCulture);
 				CreateLoneVary(row, col, color, fieldStrengthStart, fieldStrengthEnd);
 			}
 
@@ -594,8 +596,8 @@ public class EditorTool : MonoBehaviour {
 				int col = int.Parse(arrayValues[2]);
 				int targetRow = int.Parse(arrayValues[3]);
 				int targetCol = int.Parse(arrayValues[4]);
-				float speed = float.Parse(arrayValues[5]);
-				float waitTime = float.Parse(arrayValues[6]);
+				float speed = float.Parse(arrayValues[5], CultureInfo.InvariantCulture);
+				float waitTime = float.Parse(arrayValues[6], CultureInfo.InvariantCulture);
 				CreateInsulatorVary(row, col, targetRow, targetCol, speed, waitTime);
 			}
 
@@ -639,9 +641,9 @@ public class EditorTool : MonoBehaviour {
 
 			if (arrayValues[0] == "CONDUCTOR_FACE" )
 			{			
-				float x = float.Parse(arrayValues[1]);
-				float y = float.Parse(arrayValues[2]);
-				float angle = float.Parse(arrayValues[3]);
+				float x = float.Parse(arrayValues[1], CultureInfo.InvariantCulture);
+				float y = float.Parse(arrayValues[2], CultureInfo.InvariantCulture);
+				float angle = float.Parse(arrayValues[3], CultureInfo.InvariantCulture);
 				CreateConductorFace(x, y, angle);
 			}
 
@@ -671,9 +673,9 @@ public class EditorTool : MonoBehaviour {
 
 			if (arrayValues[0] == "SEMICONDUCTOR_BODY" )
 			{			
-				float x = float.Parse(arrayValues[1]);
-				float y = float.Parse(arrayValues[2]);
-				float angle = float.Parse(arrayValues[3]);
+				float x = float.Parse(arrayValues[1], CultureInfo.InvariantCulture);
+				float y = float.Parse(arrayValues[2], CultureInfo.InvariantCulture);
+				float angle = float.Parse(arrayValues[3], CultureInfo.InvariantCulture);
 				int type = int.Parse(arrayValues[4]);
 				CreateSemiconductorBody(x, y, angle, type);
 			}
@@ -834,7 +836,7 @@ public class EditorTool : MonoBehaviour {
 			strSaveGame += loneStaticScript.m_row + "," 
 				+ loneStaticScript.m_col + "," 
 					+ loneStaticScript.m_color + "," 
-						+ loneStaticScript.m_fieldStrength + ",\r\n";
+						+ loneStaticScript.m_fieldStrength.ToString(CultureInfo.InvariantCulture) + ",\r\n";
 
 		}
 
@@ -845,8 +847,8 @@ public class EditorTool : MonoBehaviour {
 			strSaveGame += loneVaryScript.m_row + "," 
 				+ loneVaryScript.m_col + "," 
 					+ loneVaryScript.m_color + "," 
-						+ loneVaryScript.m_fieldStrengthStart+ " ," 
-							+ loneVaryScript.m_fieldStrengthEnd + ",\r\n";
+						+ loneVaryScript.m_fieldStrengthStart.ToString(CultureInfo.InvariantCulture)+ " ," 
+							+ loneVaryScript.m_fieldStrengthEnd.ToString(CultureInfo.InvariantCulture) + ",\r\n";
 			
 		}
 
@@ -901,9 +903,9 @@ public class EditorTool : MonoBehaviour {
 			Vector3 pos = condFaceGO.transform.position;
 			Vector3 rot = condFaceGO.transform.eulerAngles;
 			
-			strSaveGame += pos.x + ","
-								+ pos.y + ","
-									+ rot.z + ",\r\n";
+			strSaveGame += pos.x.ToString(CultureInfo.InvariantCulture) + ","
+								+ pos.y.ToString(CultureInfo.InvariantCulture) + ","
+									+ rot.z.ToString(CultureInfo.InvariantCulture) + ",\r\n";
 
 		}
 
@@ -943,9 +945,9 @@ public class EditorTool : MonoBehaviour {
 			Vector3 pos = semiBodyGO.transform.position;
 			Vector3 rot = semiBodyGO.transform.eulerAngles;
 			
-			strSaveGame += pos.x + ","
-								+ pos.y + ","
-									+ rot.z + ","
+			strSaveGame += pos.x.ToString(CultureInfo.InvariantCulture) + ","
+								+ pos.y.ToString(CultureInfo.InvariantCulture) + ","
+									+ rot.z.ToString(CultureInfo.InvariantCulture) + ","
 										+ semiBodyScript.m_type + ",\r\n";
 						
 		}
@@ -968,8 +970,8 @@ public class EditorTool : MonoBehaviour {
 				+ insVaryScript.m_col + ","
 					+ insVaryScript.m_targetRow + ","
 						+ insVaryScript.m_targetCol + ","
-							+ insVaryScript.m_speed + ","
-								+ insVaryScript.m_waitTime + ",\r\n";
+							+ insVaryScript.m_speed.ToString(CultureInfo.InvariantCulture) + ","
+								+ insVaryScript.m_waitTime.ToString(CultureInfo.InvariantCulture) + ",\r\n";
 			
 		}
 
@@ -1246,7 +1248,7 @@ public class EditorTool : MonoBehaviour {
 		cageScript.m_color = color;
 		cageScript.SetPosition();
 		
-		SetCageColor(color);
+		SetCageColor(m_cageGO, color);
 		
 		// Store for later selection
 		m_newlyCreated_GO = m_cageGO;
@@ -1289,11 +1291,11 @@ public class EditorTool : MonoBehaviour {
 		m_newlyCreated_GO = insVaryGO;
 	}
 
-	private void SetCageColor(int color)
+	private void SetCageColor(GameObject cageGO, int color)
 	{
 		Color cageColor;
 		
-		SpriteRenderer spRenderer = m_cageGO.GetComponent<SpriteRenderer>();
+		SpriteRenderer spRenderer = cageGO.GetComponent<SpriteRenderer>();
 		
 		if (color == 1)
 		{
@@ -1891,7 +1893,7 @@ public class EditorTool : MonoBehaviour {
 		}
 		else if (colliderGO.name == "btn_coin")
 		{
-			CreateSemiconductorBody(TOP_LEFT_X, TOP_LEFT_Y, 0, 0);
+			CreateCollectableColored(1, 1, 4, COLLECTABLE_COLORED_POINTS);
 			return true;
 		}
 		
@@ -2247,7 +2249,7 @@ public class EditorTool : MonoBehaviour {
 			
 			cageEditorScript.m_color = newColor;
 			
-			SetCageColor(newColor);
+			SetCageColor(m_selectedGO, newColor);
 		}
 	}
 	
@@ -3373,6 +3375,8 @@ public class EditorTool : MonoBehaviour {
 		DeleteSemiTrans();
 		DeleteSemiBody();
 
+		m_listHints.Clear();
+		m_strHIntsInFIle = string.Empty;
 
 		m_selectedGO = null;
 	}
