@@ -73,6 +73,7 @@ public class EditorTests : IDisposable
     [InlineData("tap 14 -6;key S", "SEMICONDUCTOR_BLOCKER,2,1,")]
     [InlineData("tap 12 -8;key F3;key F3;key F4;key F2;key D", "SEMICONDUCTOR_TRANSLATOR,1,2,2,2,2,")]
     [InlineData("tap 14 -8;key F11;key F12;key D", "SEMICONDUCTOR_BODY,-4,5,90,1,")]
+    [InlineData("tap 12 -10;key D", "COLLECTABLE_COLORED,1,2,4,5,")]
     [InlineData("tap -1 3;key A", "CHARGE,1,2,2,")]
     [InlineData("tap -1 1;key S", "BULB,4,3,")]
     [InlineData("tap -3 -7;key F1;key F2;key F2", "BATTERY_COLORS,2,1,3,1,1,2,1,2,\r\nBATTERY_VOLTS,-1,-1,1,-1,-1,-1,-1,-1,")]
@@ -94,7 +95,7 @@ public class EditorTests : IDisposable
             s.Run("gui \"New 6x6\"");
             string level = Save(s, "zt4d");
             int count = Engine.Roots().Count;
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < 21; i++)
             {
                 s.Run("tap " + (12 + 2 * (i % 2)) + " " + (10 - 2 * (i / 2)));
                 Assert.True(count < Engine.Roots().Count, "palette button " + i);
@@ -121,6 +122,11 @@ public class EditorTests : IDisposable
             s.Run("gui Editor", "wait 0.5");
             Assert.Equal("editor", Engine.SceneName);
             Assert.Equal(level, Save(s, "zt5b"));
+
+            // a name with no file: the level is gone, nothing is left to save or play
+            s.Run("gui \"Load Level\"", "type zt5x", "key Return", "gui \"Save Level\"", "type zt5x", "key Return", "gui Play", "wait 1");
+            Assert.False(File.Exists(LevelFile("zt5x")));
+            Assert.Equal("editor", Engine.SceneName);
         }
     }
 
@@ -136,6 +142,9 @@ public class EditorTests : IDisposable
             Assert.Equal(Game.GameState.WON, s.Game.m_gameState);
             s.Run("gui Editor", "wait 0.5");
             Assert.EndsWith("\nHINTS,0,1,2,1,4,2", Save(s, "zt26"));
+            s.Run("gui \"New 6x6\"");
+            Assert.DoesNotContain("HINTS", Save(s, "zt6b"));
+            s.Run("gui \"Load Level\"", "type zt26", "key Return");
 
             s.Run("gui Simulate", "wait 8");
             Assert.Equal(Game.GameState.WON, s.Game.m_gameState);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static PlayTests;
@@ -39,6 +40,31 @@ public class GridElementTests
         using (Session s = PushRed(extra, 1))
         {
             Assert.Equal(new[] { row, col }, Red(s.Game));
+            Assert.Equal(Game.GameState.PLAYING, s.Game.m_gameState);
+        }
+    }
+
+    [Fact]
+    public void AnEmptyNodeHooksTheChargeThatComesOntoIt()
+    {
+        using (Session s = PushRed("EMPTY_NODE,4,1,5,1,3,1,\n", 1))
+        {
+            Node hooked = s.Game.m_redChargeScript.m_anchorGO.GetComponent<Node>();
+            Assert.Equal(new[] { 4, 1 }, new[] { hooked.m_row, hooked.m_col });
+            Assert.Same(s.Game.m_bulbNodeGO, hooked.m_anchorGO);
+        }
+    }
+
+    [Fact]
+    public void ALevelsDecimalsReadTheSameWhereTheDecimalSeparatorIsAComma()
+    {
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        using (Session s = Session.Play(Level("1,3,3,3,3,3,3,3", extra: "LONE_CHARGE_STATIC,5,1,2,0.3,\n"), culture: comma))
+        {
+            s.Run(TOP_LEFT, "wait 2");
+            Assert.Equal(new[] { 4, 1 }, Red(s.Game));
             Assert.Equal(Game.GameState.PLAYING, s.Game.m_gameState);
         }
     }

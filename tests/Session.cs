@@ -69,9 +69,9 @@ public sealed class Session : IDisposable
         return this;
     }
 
-    // The game scene on a level of the test's own, with the statics the menu sets; battery taps are
-    // accepted 3 seconds after the start.
-    public static Session Play(string levelText, int level = 1, int objective = 1)
+    // The game scene on a level of the test's own, with the statics the menu sets, in the player's culture;
+    // battery taps are accepted 3 seconds after the start.
+    public static Session Play(string levelText, int level = 1, int objective = 1, CultureInfo culture = null)
     {
         return new Session("game", null, s =>
         {
@@ -81,6 +81,7 @@ public sealed class Session : IDisposable
             GameProgress.m_currentLocation = 1;
             GameProgress.m_currentLevel = level;
             GameProgress.m_currentObjective = objective;
+            CultureInfo.CurrentCulture = culture ?? CultureInfo.InvariantCulture;
         }).Run("wait 3.5");
     }
 

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,16 @@ public class StartTests
             Assert.Equal(1, PlayerPrefs.GetInt("spins_left"));
             Assert.Equal(500, PlayerPrefs.GetInt("total_coins_collected"));
             Assert.Equal(1, PlayerPrefs.GetInt("run_count"));
+        }
+    }
+
+    [Fact]
+    public void WithNoBrandingFolderTheSplashGoesOnToTheMovie()
+    {
+        using (Session s = new Session("splash", setup: _ => Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName)))
+        {
+            s.Run("wait 0.5");
+            Assert.Equal("movie", Engine.SceneName);
         }
     }
 

@@ -54,7 +54,7 @@ public class Pulsar2 : MonoBehaviour {
 			{
 				nextGO = currentGO.GetComponent<Charge>().m_anchorGO;
 			}
-			else if(null!=currentGO.GetComponent<Node>())
+			else
 			{
 				nextGO = currentGO.GetComponent<Node>().m_anchorGO;
 			}
@@ -113,7 +113,7 @@ public class Pulsar2 : MonoBehaviour {
 			transform.eulerAngles = new Vector3(0f,0f,angle);
 		}
 
-		while(currentGO != endGO && null!=nextGO)
+		while(currentGO != endGO)
 		{
 			// first segment of pulse
 			if(segmentNumber == 1 && null!=currentGO && null!=nextGO)
