@@ -5,8 +5,8 @@ public class Node : MonoBehaviour
 {
     private const float VIBRATION_BEGIN_LENGTH = 8.0f;
     private const float VIBRATION_BREAK_LENGTH = 10.0f;
-    public static bool m_vibrating;                 // A node's string is about to break
     private static int m_vibratingCount;            // Nodes whose strings are about to break
+    public static bool m_vibrating { get { return 0 < m_vibratingCount; } }    // A node's string is about to break
     private bool m_lineVibrating;                   // This node's string is about to break
     private Game m_gameScript;
     [System.NonSerialized]
@@ -169,7 +169,6 @@ public class Node : MonoBehaviour
     {
         m_lineVibrating = vibrating;
         m_vibratingCount += vibrating ? 1 : -1;
-        m_vibrating = 0 < m_vibratingCount;
         m_redLine.SetVertexCount(vibrating ? 3 : 2);
         m_blueLine.SetVertexCount(vibrating ? 3 : 2);
     }
@@ -222,7 +221,7 @@ public class Node : MonoBehaviour
     {
         if (m_lineVibrating)
         {
-            m_vibrating = 0 < --m_vibratingCount;
+            m_vibratingCount--;
         }
     }
 }
