@@ -1,6 +1,6 @@
 // The scenes the scripts load, built as Unity would load them: the objects the scripts find by name, with
 // their components, the few references the blank fill cannot guess, the objects that start hidden, and the
-// animation events that the jobs continue through. Everything else is left to the engine's blank fill.
+// animation events that the game continues through. Everything else is left to the engine's blank fill.
 using System;
 using System.Reflection;
 using UnityEngine;

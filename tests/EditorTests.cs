@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 23 to 26: the level editor makes a level, places and changes its objects, saves and loads it, plays
+// The level editor makes a level, places and changes its objects, saves and loads it, plays
 // it and records its hints; then the rules they rest on: the grid's edge, node targets, the string's links.
 public class EditorTests : IDisposable
 {

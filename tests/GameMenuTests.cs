@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static PlayTests;
 
-// Jobs 20, 21 and 22: the in-game menu and scoreboard, the tutorials, and the character popups.
+// The in-game menu and scoreboard, the tutorials, and the character popups.
 public class GameMenuTests
 {
     static int RedCol(Session s)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2, 3 and 5 to 12: the menu's pages, settings, reset, store, spin wheel, mementos, popups, daily
+// The menu's pages, settings, reset, store, spin wheel, mementos, popups, daily
 // reward, characters and cursor, and the rules they rest on.
 public class MenuTests
 {

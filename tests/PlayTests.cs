@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 13 and 14: a level chosen in the menu is played from its file, batteries push the charges, and
+// A level chosen in the menu is played from its file, batteries push the charges, and
 // bringing both charges onto the bulb wins and saves the progress.
 public class PlayTests
 {

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using Xunit;
 using static PlayTests;
 
-// Jobs 15 to 19: losing and its cause, hints, the charger, the timer objective and the collectables.
-public class GameJobTests
+// Losing and its cause, hints, the charger, the timer objective and the collectables.
+public class GameplayTests
 {
     const string TOP_RIGHT = "tap 3 7", BOTTOM_LEFT = "tap -3 -7", BOTTOM_RIGHT = "tap 3 -7";
 
