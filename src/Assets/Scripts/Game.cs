@@ -533,12 +533,12 @@ public class Game : MonoBehaviour
 
             if (currGO != m_listCharge[0])
             {
-                Node nodeScript = (Node)currGO.GetComponent<Node>();
+                Node nodeScript = currGO.GetComponent<Node>();
                 nodeScript.SetLine(redColor);
             }
 
             currGO = anchorGO;
-            anchorGO = ((Node)currGO.GetComponent<Node>()).m_anchorGO;
+            anchorGO = currGO.GetComponent<Node>().m_anchorGO;
 
             if (currGO == m_bulbNodeGO)
             {
@@ -547,7 +547,7 @@ public class Game : MonoBehaviour
 
             if(anchorGO == m_listCharge[1])
             {
-                Node nodeScript = (Node)currGO.GetComponent<Node>();
+                Node nodeScript = currGO.GetComponent<Node>();
                 nodeScript.SetLine(redColor);
                 break;
             }
