@@ -81,9 +81,9 @@ public class CollectableColored : CollectableBase {
 
 		if (m_color >= 6 && m_color <= 15)
 		{
-			var qid = m_color - 5;
+			var mementoNum = m_color - 5;
 			
-			var strMementoResPath = "Memento/M" + qid;
+			var strMementoResPath = "Memento/M" + mementoNum;
 			
 			var mementoSrptCompt = m_GO.GetComponentInChildren<SpriteRenderer>();
 			mementoSrptCompt.sprite = Resources.Load<Sprite>(strMementoResPath);

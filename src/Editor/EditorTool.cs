@@ -2959,23 +2959,23 @@ public class EditorTool : MonoBehaviour {
 	{
 		Blocker2Editor blockerScript =  m_selectedGO.GetComponent<Blocker2Editor>();
 		
-		int mulY = 2;
-		int mulX = 1;
+		int mulX = 2;
+		int mulY = 1;
 		
 		if (blockerScript.m_isVertical)
 		{
-			mulY = 1;
-			mulX = 2;
+			mulX = 1;
+			mulY = 2;
 		}
 		
 		if (pushX == -1)
-			mulY = 1;
-		
-		if (pushY == -1)
 			mulX = 1;
 		
-		int row = blockerScript.m_row + pushY * mulX;
-		int col = blockerScript.m_col + pushX * mulY;
+		if (pushY == -1)
+			mulY = 1;
+		
+		int row = blockerScript.m_row + pushY * mulY;
+		int col = blockerScript.m_col + pushX * mulX;
 		
 		if (IsValidCell(row, col))
 		{
@@ -3001,17 +3001,17 @@ public class EditorTool : MonoBehaviour {
 	{
 		Blocker4Editor blockerScript =  m_selectedGO.GetComponent<Blocker4Editor>();
 		
-		int mulY = 2;
 		int mulX = 2;
+		int mulY = 2;
 		
 		if (pushX == -1)
-			mulY = 1;
-		
-		if (pushY == -1)
 			mulX = 1;
 		
-		int row = blockerScript.m_row + pushY * mulX;
-		int col = blockerScript.m_col + pushX * mulY;
+		if (pushY == -1)
+			mulY = 1;
+		
+		int row = blockerScript.m_row + pushY * mulY;
+		int col = blockerScript.m_col + pushX * mulX;
 		
 		if (IsValidCell(row, col))
 		{

@@ -497,8 +497,8 @@ public class Menu : MonoBehaviour
 
         m_gameProgressScript.SetLevelPlaying(m_levelSelected);
 
-        int maxLevel = Mathf.Min(GameProgress.m_currentObjective,2);
-        Game.m_strLevelToPlay = m_levelSelected.ToString() + "_" + maxLevel.ToString();
+        int objective = Mathf.Min(GameProgress.m_currentObjective,2);
+        Game.m_strLevelToPlay = m_levelSelected.ToString() + "_" + objective.ToString();
 
         AudioManagerMenu.Instance.PlayCurtainSlide();
         m_animCurtain.SetTrigger("in");

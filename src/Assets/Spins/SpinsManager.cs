@@ -88,31 +88,31 @@ public class SpinsManager : MonoBehaviour {
 
 	void UpdateTImeLeft(double timeElapsed)
 	{
-		double timeElapsed1 = NEXT_SPIN_INTERVAL - timeElapsed;
-		float x = (float)timeElapsed1/3600;
-		if(x<1)
+		double timeLeft = NEXT_SPIN_INTERVAL - timeElapsed;
+		float hours = (float)timeLeft/3600;
+		if(hours<1)
 		{
-			x=0;
+			hours=0;
 		}
 		else
 		{
-			x = Mathf.FloorToInt(x); 
+			hours = Mathf.FloorToInt(hours); 
 		}
 		
-		timeElapsed1 -= (x*3600);
-		float x1 = (float)timeElapsed1/60;
-		if(x1<1)
+		timeLeft -= (hours*3600);
+		float minutes = (float)timeLeft/60;
+		if(minutes<1)
 		{
-			x1=0;
+			minutes=0;
 		}
 		else
 		{
-			x1 = Mathf.FloorToInt(x1);
+			minutes = Mathf.FloorToInt(minutes);
 		}
 		
-		timeElapsed1 -= (x1*60);
-		float x2 = Mathf.FloorToInt((float)(timeElapsed1%60));
-		m_textTImeLeft.text = m_strTimeToNextSpin  +x.ToString() + "h : " + x1.ToString() + "m : " + x2.ToString() + "s";
+		timeLeft -= (minutes*60);
+		float seconds = Mathf.FloorToInt((float)(timeLeft%60));
+		m_textTImeLeft.text = m_strTimeToNextSpin  +hours.ToString() + "h : " + minutes.ToString() + "m : " + seconds.ToString() + "s";
 	}
 
 	void UpdateSpinsLeftBy(int spinsToChange)
