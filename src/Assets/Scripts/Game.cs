@@ -800,7 +800,7 @@ public class Game : MonoBehaviour
             m_AR = 1f / Camera.main.aspect;
         }
 
-        Camera.main.orthographicSize = (float)(maxOrtho - origOrtho) / (ar_max - ar_orig) * (m_AR - ar_orig) + origOrtho;
+        Camera.main.orthographicSize = (maxOrtho - origOrtho) / (ar_max - ar_orig) * (m_AR - ar_orig) + origOrtho;
 
         if (m_AR < 1.6f)
         {
@@ -3302,9 +3302,7 @@ public class Game : MonoBehaviour
 
     Vector3 GetWorldPos()
     {
-        Vector3 pos = Vector3.zero;
-        pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        return pos;
+        return Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
 
     void StopCharger()

@@ -510,7 +510,7 @@ public class MenuIngame : MonoBehaviour
 	{
 		m_scoreBoardShown = true;
 		m_currentMode = GameProgress.m_currentObjective;
-		m_starsCollected = starsCollected-0;
+		m_starsCollected = starsCollected;
 		
 		Invoke("InvokeScoreBoardWon", 2f);
 	}
