@@ -90,7 +90,7 @@ public class NodeEditor : MonoBehaviour
         // Target Row/Col for Red Charge
         if (angle == 0.0f)
         {
-            if (color == 1)
+            if (color == MARKER_ID.RED)
             {
                 m_redRow = m_row;
                 m_redCol = m_col + 1;
@@ -104,7 +104,7 @@ public class NodeEditor : MonoBehaviour
 
         if (angle == 90.0f)
         {
-            if (color == 1)
+            if (color == MARKER_ID.RED)
             {
                 m_redRow = m_row - 1;
                 m_redCol = m_col;
@@ -118,7 +118,7 @@ public class NodeEditor : MonoBehaviour
 
         if (angle == 180.0f)
         {
-            if (color == 1)
+            if (color == MARKER_ID.RED)
             {
                 m_redCol = m_col - 1;
                 m_redRow = m_row;
@@ -132,7 +132,7 @@ public class NodeEditor : MonoBehaviour
 
         if (angle == 270.0f)
         {
-            if (color == 1)
+            if (color == MARKER_ID.RED)
             {
                 m_redRow = m_row + 1;
                 m_redCol = m_col;
@@ -145,7 +145,7 @@ public class NodeEditor : MonoBehaviour
         }
 
         // set the direction vectors on the red and blue markers
-        if (color == 1)
+        if (color == MARKER_ID.RED)
         {
             m_redMarkerGO.transform.localPosition = bv3Marker;
         }
