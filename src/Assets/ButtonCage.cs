@@ -69,11 +69,11 @@ public class ButtonCage
             
             AudioManagerIngame.Instance.PlayCageOpen();
             
-            foreach( CageOnly eCageSuper in m_gameScript.m_listCageOnly )
+            foreach( CageOnly cage in m_gameScript.m_listCageOnly )
             {
-                GameObject goEffect = (GameObject)GameObject.Instantiate( Resources.Load( "CageGridFx" ), eCageSuper.m_GO.transform.position, Quaternion.identity );
+                GameObject goEffect = (GameObject)GameObject.Instantiate( Resources.Load( "CageGridFx" ), cage.m_GO.transform.position, Quaternion.identity );
                 Object.Destroy( goEffect, 2.0f );
-                Object.Destroy( eCageSuper.m_GO );
+                Object.Destroy( cage.m_GO );
             }
         }
     }

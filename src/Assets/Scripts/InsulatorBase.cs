@@ -86,8 +86,8 @@ public class InsulatorBase
                 m_anim.SetTrigger("idle");
                 AudioManagerIngame.Instance.PlayInsulatorSurprise();
 
-                GameObject goYay = (GameObject)Object.Instantiate(Resources.Load("InsulatorHuh"), m_GO.transform.position, Quaternion.identity);
-                Object.Destroy(goYay, 2.0f);
+                GameObject goEffect = (GameObject)Object.Instantiate(Resources.Load("InsulatorHuh"), m_GO.transform.position, Quaternion.identity);
+                Object.Destroy(goEffect, 2.0f);
             }
             else
             {
@@ -97,8 +97,8 @@ public class InsulatorBase
                     m_angerDetectTImestamp = Time.time;
                     AudioManagerIngame.Instance.PlayInsulatorAngry();
 
-                    GameObject goYay = (GameObject)Object.Instantiate(Resources.Load("InsulatorGrr"), m_GO.transform.position, Quaternion.identity);
-                    Object.Destroy(goYay, 2.0f);
+                    GameObject goEffect = (GameObject)Object.Instantiate(Resources.Load("InsulatorGrr"), m_GO.transform.position, Quaternion.identity);
+                    Object.Destroy(goEffect, 2.0f);
                 }
             }
         }
