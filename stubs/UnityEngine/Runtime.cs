@@ -845,7 +845,7 @@ namespace UnityEngine
             }
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (f.DeclaringType.Assembly == s_engine || f.IsNotSerialized)
+                if (f.DeclaringType.Assembly == s_engine || f.IsDefined(typeof(NonSerializedAttribute)))
                 {
                     continue;
                 }
